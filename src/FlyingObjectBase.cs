@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class FlyingObjectBase : MonoBehaviour {
+	public float _speed;
+}
