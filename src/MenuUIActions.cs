@@ -209,6 +209,7 @@ public class MenuUIActions : MonoBehaviour {
 	{
         AudioManager.Instance.PlayButtonClick();
         GameManager._instance._shipIndex = index;
+		PlayerPrefs.SetInt("sh", index);
 
 		_shipRecordText.text = GameManager._instance.GetCurrentShipRecord().ToString();
 
@@ -260,6 +261,7 @@ public class MenuUIActions : MonoBehaviour {
 	{
         AudioManager.Instance.PlayButtonClick();
         GameManager._instance._world = index;
+		PlayerPrefs.SetInt("wl", index);
 
 		_worldRecordText.text = GameManager._instance.GetCurrentWorldsRecord().ToString();
 		_shipRecordText.text = GameManager._instance.GetCurrentShipRecord().ToString();
