@@ -38,7 +38,24 @@ public abstract class GameTest : IDisposable
 
     protected static string Run(params string[] commands) => string.Concat(Array.ConvertAll(commands, Host.Run));
 
+    protected static void Wait(float seconds) => Host.Frames(seconds);
+
+    protected static void StartRun(int ship = 1, int world = 1) =>
+        Run($"call /Canvas SelectShip {ship}", $"call /Canvas SelectWorld {world}", "call /Canvas UI_StartGame");
+
+    /// <summary>Puts a rock from the world's pool where the ship is.</summary>
+    protected static GameObject PutRockOnShip()
+    {
+        GameObject rock = Get<ObjectPooler>("/ObjectSpawner/ObstaclePool").GetPooledObject();
+        rock.name = "rock";
+        rock.transform.position = Ship.position;
+        rock.SetActive(true);
+        EngineHost.Frame(Host.Step);
+        return rock;
+    }
+
     protected static GameManager Game => GameManager._instance;
+    protected static Transform Ship => GameObject.Find("/Ship")?.transform;
     protected static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
     protected static string TextOf(string path) => Get<Text>(path).text;
     protected static bool Shown(string path) => GameObject.Find(path) != null;
