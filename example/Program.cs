@@ -63,9 +63,9 @@ public static class Host
                 default: return $"unknown command: {w[0]}\n";
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)
+        catch (Exception e)
         {
-            return $"cannot run '{line}': {e.Message}\n";
+            return $"cannot run '{line}': {(e.InnerException ?? e).Message}\n";
         }
         EngineHost.Frame(Step);
         return output;

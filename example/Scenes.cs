@@ -79,6 +79,9 @@ public static class Scenes
         menu._shipSizePanel = UpgradeRow("SizePanel", canvas, out value, out price, out menu._downButtons[2]);
         menu.txtShipSizeValue = value;
         menu.txtShipSizePrice = price;
+        menu._shipSizeText = Txt("Text", menu._shipSizePanel, "Size");
+        menu._shipSpeedText = Txt("Text", menu._shipSpeedPanel, "Speed");
+        menu._worldSelectArrows = (RectTransform)menu._worldItemsParent.Find("Button1/WorldSelectArrows");
 
         UpgradePanel upgrade = Dialog<UpgradePanel>("UpgradeDialog", canvas);
         upgrade.goViewPanel = UI("View", upgrade.transform);
@@ -180,6 +183,7 @@ public static class Scenes
         scores.txtUserName = Txt("UserName", scores.transform);
         scores.txtUserScore = Txt("UserScore", scores.transform);
         scores.txtUserRank = Txt("UserRank", scores.transform);
+        handler.scoresPanelTr = scores.transform;
         scores.items = new ScorePanelItem[5];
         for (int i = 0; i < 5; i++)
         {
@@ -259,6 +263,8 @@ public static class Scenes
         ObjectSpawner spawner = new GameObject("ObjectSpawner").AddComponent<ObjectSpawner>();
         spawner.IsMenu = menu;
         spawner.goLevelObjPrefabs = prefabs.Obstacles;
+        spawner._blocksInLevel = Array.ConvertAll(prefabs.Obstacles, o => o.transform);
+        spawner._coinPrefab = prefabs.Coin.transform;
         spawner._nextLevelKerroin = 500;
         spawner._levelChangeAudio = Clip("LevelChange");
         spawner.objPool = Pool("ObstaclePool", spawner.transform, prefabs.Obstacles[0]);
