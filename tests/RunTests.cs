@@ -176,30 +176,25 @@ public class RunTests : GameTest
         StartRun(1, 1);
         Immortal();
         Transform pool = GameObject.Find("/ObjectSpawner/CoinPool").transform;
-        var seen = new List<CoinController>();
-        var wasActive = new HashSet<Transform>();
+        var spawned = new List<(int value, float speed)>();
+        var flying = new HashSet<Transform>();
         for (int frame = 0; frame < 49 * 60; frame++)
         {
             EngineHost.Frame(Host.Step);
             foreach (Transform coin in pool)
             {
-                if (coin.gameObject.activeSelf && wasActive.Add(coin)) seen.Add(coin.GetComponent<CoinController>());
-                else if (!coin.gameObject.activeSelf) wasActive.Remove(coin);
+                if (!coin.gameObject.activeSelf) flying.Remove(coin);
+                else if (flying.Add(coin)) spawned.Add((coin.GetComponent<CoinController>()._value, coin.GetComponent<CoinController>()._speed));
             }
-            if (seen.Count > 0 && seen[^1]._value == 0) Assert.Fail("coin without value");
-            var last = seen.LastOrDefault();
-            if (last != null && !Values.ContainsKey(seen.Count)) Values[seen.Count] = (last._value, last._speed);
         }
         int[] steps = { 5, 10, 25, 50 };
-        Assert.True(Values.Count >= 40);
-        foreach (var (n, (value, speed)) in Values)
+        Assert.True(spawned.Count >= 40);
+        for (int n = 1; n <= spawned.Count; n++)
         {
             int step = n < 20 ? 0 : n < 39 ? 1 : n < 58 ? 2 : 3;
-            Assert.Equal(steps[Math.Min(3, step + (speed > 8 ? 1 : 0))], value);
+            Assert.Equal(steps[Math.Min(3, step + (spawned[n - 1].speed > 8 ? 1 : 0))], spawned[n - 1].value);
         }
     }
-
-    readonly Dictionary<int, (int, float)> Values = new Dictionary<int, (int, float)>();
 
     [Fact]
     public void CollectingACoinAddsItsValueToTheMoneyAndThePanel()
