@@ -181,14 +181,16 @@ namespace UnityEngine
         }
 
         // Start goes to an object's children before the object, so a parent's Start finds them started.
-        static List<MonoBehaviour> LiveBehaviours(bool childrenFirst = false)
+        static List<MonoBehaviour> LiveBehaviours(bool childrenFirst = false) => Live<MonoBehaviour>(childrenFirst);
+
+        static List<T> Live<T>(bool childrenFirst = false)
         {
-            var list = new List<MonoBehaviour>();
+            var list = new List<T>();
             foreach (GameObject root in roots.ToArray()) Collect(root, list, childrenFirst);
             return list;
         }
 
-        static void Collect<T>(GameObject go, List<T> list, bool childrenFirst = false)
+        static void Collect<T>(GameObject go, List<T> list, bool childrenFirst)
         {
             if (!go.live) return;
             int at = list.Count;
@@ -204,18 +206,11 @@ namespace UnityEngine
             }
         }
 
-        internal static List<Collider2D> LiveColliders()
-        {
-            var list = new List<Collider2D>();
-            foreach (GameObject root in roots) Collect(root, list);
-            list.RemoveAll(c => !c.enabled);
-            return list;
-        }
+        internal static List<Collider2D> LiveColliders() => Live<Collider2D>().FindAll(c => c.enabled);
 
         internal static T FindLive<T>() where T : Component
         {
-            var list = new List<T>();
-            foreach (GameObject root in roots) Collect(root, list);
+            List<T> list = Live<T>();
             return list.Count > 0 ? list[0] : null;
         }
 
