@@ -58,6 +58,7 @@ public static class Host
                     EngineHost.Frame(Step);
                     Input.MouseUp(new Vector3(Number(w[3]), Number(w[4])));
                     break;
+                case "background": case "foreground": EngineHost.Broadcast("OnApplicationPause", w[0] == "background"); break;
                 case "wait": Frames(Number(w[1])); return "";
                 case "show": output = Show(); break;
                 default: return $"unknown command: {w[0]}\n";

@@ -1,7 +1,8 @@
 // Stand-in for the platform's game services and billing (VoxelBusters NativePlugins), and the types
 // that its demo scripts name. Sign-in is for a local player named by the machine's user name; scores
 // and achievement progress are kept in a file in Application.persistentDataPath. Nothing is shown:
-// the "show UI" calls print one line saying what would be shown.
+// the "show UI" calls print one line saying what would be shown. A reported score and loaded top
+// scores are answered on the next frame, as the service answers over the network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,7 +81,7 @@ namespace VoxelBusters.NativePlugins
             Score[] ranked = (best ?? new Dictionary<string, long>()).OrderByDescending(p => p.Value)
                 .Select((p, i) => new Score { Rank = i + 1, User = p.Key == me.Name ? me : new User { Name = p.Key }, Value = p.Value })
                 .ToArray();
-            onCompletion(ranked.Take(MaxResults).ToArray(), ranked.FirstOrDefault(s => s.User == me), null);
+            EngineHost.Later(() => onCompletion(ranked.Take(MaxResults).ToArray(), ranked.FirstOrDefault(s => s.User == me), null));
         }
     }
 
@@ -105,7 +106,7 @@ namespace VoxelBusters.NativePlugins
             board[LocalUser.Name] = Math.Max(score, board.TryGetValue(LocalUser.Name, out long old) ? old : long.MinValue);
             Kept.Save();
             Console.WriteLine($"GameServices: score {score} reported to {globalID}");
-            onCompletion?.Invoke(true, null);
+            EngineHost.Later(() => onCompletion?.Invoke(true, null));
         }
 
         public void ReportProgressWithGlobalID(string globalID, double progress, Action<bool, string> onCompletion)

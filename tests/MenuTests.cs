@@ -228,6 +228,21 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void InTheBackgroundTheMixerIsAtZeroAndInTheForegroundTheSavedVolumesComeBack()
+    {
+        PlayerPrefs.SetFloat("sfxvol", -10);
+        PlayerPrefs.SetFloat("musicvol", -30);
+        AudioListener.volume = 0;
+        Run("background");
+        Assert.True(Scenes.Mixer.GetFloat("SFXVolume", out float sfx) && sfx == 0);
+        Assert.True(Scenes.Mixer.GetFloat("MusicVolume", out float music) && music == 0);
+        Run("foreground");
+        Assert.True(Scenes.Mixer.GetFloat("SFXVolume", out sfx) && sfx == -10);
+        Assert.True(Scenes.Mixer.GetFloat("MusicVolume", out music) && music == -30);
+        Assert.Equal(1, AudioListener.volume);
+    }
+
+    [Fact]
     public void GameServicesAreShownWhenSignedInElseTheNotSignedInDialogOpens()
     {
         Run("call /Canvas ShowLeaderboard", "call /Canvas ShowWorldLeaderboard", "call /Canvas OpenAchievements");

@@ -285,6 +285,9 @@ public class RunTests : GameTest
         CrashAndFall();
         Assert.False(Shown("/Canvas/InGameMenu/ContinueDialog"));
         Assert.True(Shown("/Canvas/InGameMenu/ResultDialog"));
+        Wait(0.5f);
+        Assert.False(Shown("/Canvas/InGameMenu/ResultDialog/HighScorePanel/UpdateIcon"));
+        Assert.Equal("1.", TextOf("/Canvas/InGameMenu/ResultDialog/HighScorePanel/UserRank"));
     }
 
     [Fact]
@@ -296,6 +299,8 @@ public class RunTests : GameTest
         Get<ObjectSpawner>("/ObjectSpawner")._nextLevelKerroin = 10;
         CrashAndFall();
         Run("call /Canvas/InGameMenu SkipContinueButton");
+        Wait(0.5f);
+        Assert.False(Shown("/Canvas/InGameMenu/ResultDialog/HighScorePanel/UpdateIcon"));
         int distance = (int)Mathf.Ceil(Get<ObjectSpawner>("/ObjectSpawner").GetDistance());
         Assert.Equal(distance + " m", TextOf("/Canvas/InGameMenu/ResultDialog/Distance"));
         Assert.Equal("New Record!", TextOf("/Canvas/InGameMenu/ResultDialog/NewRecordText"));

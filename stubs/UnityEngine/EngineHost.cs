@@ -18,12 +18,16 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static HashSet<long> touching = new HashSet<long>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly List<Action> answers = new List<Action>();
 
         /// <summary>Set by Application.Quit: the host ends its loop.</summary>
         public static bool quitRequested { get; internal set; }
 
         /// <summary>The builder creates the scene's objects; they wake when it returns.</summary>
         public static void RegisterScene(int buildIndex, Action build) => builders[buildIndex] = build;
+
+        /// <summary>A service's answer: it comes on the next frame, before Update, as one over the network would.</summary>
+        internal static void Later(Action answer) => answers.Add(answer);
 
         /// <summary>Takes an object out of the scene as a prefab asset: it never wakes, and Instantiate copies it.</summary>
         public static T Prefab<T>(T obj) where T : Object
@@ -34,7 +38,7 @@ namespace UnityEngine
             return obj;
         }
 
-        /// <summary>Runs one frame of the given length: Start, triggers, Update, coroutines, then
+        /// <summary>Runs one frame of the given length: Start, triggers, services' answers, Update, coroutines, then
         /// Destroy and scene loads at its end, and the Start of what they created.</summary>
         public static void Frame(float step)
         {
@@ -43,6 +47,9 @@ namespace UnityEngine
             Time.realtimeSinceStartup += step;
             RunStarts();
             Triggers();
+            Action[] due = answers.ToArray();
+            answers.Clear();
+            foreach (Action answer in due) answer();
             foreach (MonoBehaviour b in LiveBehaviours())
                 if (b.started && IsLive(b)) Send(b, "Update");
             foreach (Coroutine c in coroutines.ToArray())
@@ -61,6 +68,7 @@ namespace UnityEngine
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
             destroyQueue.Clear();
             coroutines.Clear();
+            answers.Clear();
             touching.Clear();
             activeScene = pendingScene = -1;
             quitRequested = false;
