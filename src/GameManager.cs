@@ -206,6 +206,7 @@ public class GameManager : MonoBehaviour
         for (int i = 1; i <= _numberOfWorlds; i++)
         {
             string keyName = "wopen" + i.ToString();
+            _worldsOpenList[i] = 0;
             PlayerPrefs.DeleteKey(keyName);
         }
     }
@@ -804,7 +805,7 @@ public class GameManager : MonoBehaviour
     
 
     /*Volume controlling when paused and resumed - 
-    set audio mixer volume to 0 when paused
+    set audio mixer volume to -80 dB (silent) when paused
     fetch correct volume info when resumed
     set audio listener volume to 1 when resumed - otherwise it's sometimes below 1 and
     the audio mixer might controll the volume as well (this issue is not clear yet)*/
@@ -812,8 +813,8 @@ public class GameManager : MonoBehaviour
     {
         if (paused)
         {
-            mainAudioMixer.SetFloat("SFXVolume", 0);
-            mainAudioMixer.SetFloat("MusicVolume", 0);
+            mainAudioMixer.SetFloat("SFXVolume", -80);
+            mainAudioMixer.SetFloat("MusicVolume", -80);
         }
         else
         {

@@ -45,8 +45,8 @@ public class HighScoreManager {
             }
             else
             {
-                string nick = nameScore.Substring(0, nameScore.IndexOf("||"));
-                nameScore = nameScore.Remove(0, nameScore.IndexOf("||") + 2);
+                string nick = nameScore.Substring(0, nameScore.LastIndexOf("||"));
+                nameScore = nameScore.Remove(0, nameScore.LastIndexOf("||") + 2);
                 
                 pi._index = i;
                 pi._name = nick;

@@ -13,7 +13,7 @@ public class InfoTextController : MonoBehaviour {
 	private float _bufferedShowTime;
 	
 	// Use this for initialization
-	void Start ()
+	void Awake ()
 	{
 		_text = GetComponent<Text>();
 		_color = _text.color;

@@ -361,6 +361,7 @@ public class MenuUIActions : MonoBehaviour {
 		GameManager._instance.LoadShipUpgrades ();
 		GameManager._instance.DeleteWorldLocks ();
 		GameManager._instance._money = 0;
+		PlayerPrefs.SetInt("mn", 0);
 		
 		Start();
 	}
@@ -570,11 +571,8 @@ public class MenuUIActions : MonoBehaviour {
 	{
 		for(int i=2; i<=GameManager._instance._numberOfShips; i++)
 		{
-			if(GameManager._instance._shipsOpenList[i] == 1)
-			{
-				string itemName = "ShipPanel" + i.ToString();
-				_shipItemsParent.FindChild(itemName).FindChild("LockImage").gameObject.SetActive(false);
-			}
+			string itemName = "ShipPanel" + i.ToString();
+			_shipItemsParent.FindChild(itemName).FindChild("LockImage").gameObject.SetActive(GameManager._instance._shipsOpenList[i] != 1);
 		}
 	}
 
@@ -582,11 +580,8 @@ public class MenuUIActions : MonoBehaviour {
 	{
 		for(int i=2; i<=GameManager._instance._numberOfWorlds; i++)
 		{
-			if(GameManager._instance._worldsOpenList[i] == 1)
-			{
-				string itemName = "Button" + (i).ToString();
-				_worldItemsParent.FindChild(itemName).FindChild("LockImage").gameObject.SetActive(false);
-			}
+			string itemName = "Button" + (i).ToString();
+			_worldItemsParent.FindChild(itemName).FindChild("LockImage").gameObject.SetActive(GameManager._instance._worldsOpenList[i] != 1);
 		}
 	}
 }

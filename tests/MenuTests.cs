@@ -228,14 +228,14 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void InTheBackgroundTheMixerIsAtZeroAndInTheForegroundTheSavedVolumesComeBack()
+    public void InTheBackgroundTheMixerIsSilentAndInTheForegroundTheSavedVolumesComeBack()
     {
         PlayerPrefs.SetFloat("sfxvol", -10);
         PlayerPrefs.SetFloat("musicvol", -30);
         AudioListener.volume = 0;
         Run("background");
-        Assert.True(Scenes.Mixer.GetFloat("SFXVolume", out float sfx) && sfx == 0);
-        Assert.True(Scenes.Mixer.GetFloat("MusicVolume", out float music) && music == 0);
+        Assert.True(Scenes.Mixer.GetFloat("SFXVolume", out float sfx) && sfx == -80);
+        Assert.True(Scenes.Mixer.GetFloat("MusicVolume", out float music) && music == -80);
         Run("foreground");
         Assert.True(Scenes.Mixer.GetFloat("SFXVolume", out sfx) && sfx == -10);
         Assert.True(Scenes.Mixer.GetFloat("MusicVolume", out music) && music == -30);
@@ -286,15 +286,20 @@ public class MenuTests : GameTest
     public void ResetAllClearsUpgradesLocksAndMoney()
     {
         Game.ChangeMoney(900);
-        Game.SetShipOpen(2);
-        Game.SetWorldOpen(2);
+        Run("call /Canvas TryToSelectShip 2", "call /Canvas BuyUnlockItem", "call /Canvas TryToSelectWorld 102", "call /Canvas BuyUnlockItem");
         Game.SetCurrentShipView(3);
         Run("call /Canvas ResetAll");
+        Assert.True(Shown("/Canvas/Ships/ShipPanel2/LockImage"));
+        Assert.True(Shown("/Canvas/Worlds/Button2/LockImage"));
+        Run("call /Canvas TryToSelectWorld 102");
+        Assert.True(Shown("/Canvas/UnlockDialog"));
         Assert.Equal(0, Game._money);
         Assert.Equal("0", TextOf("/Canvas/MoneyPanel/Money"));
         Assert.Equal("0/10", TextOf("/Canvas/ViewPanel/Value"));
         Assert.Equal(0, Game._shipsOpenList[2]);
         Assert.Equal(0, PlayerPrefs.GetInt("wopen2"));
         Assert.Equal(0, PlayerPrefs.GetInt("s1vi"));
+        Restart();
+        Assert.Equal(0, Game._money);
     }
 }

@@ -89,7 +89,7 @@ namespace UnityEngine
             for (bool any = true; any;)
             {
                 any = false;
-                foreach (MonoBehaviour b in LiveBehaviours(childrenFirst: true))
+                foreach (MonoBehaviour b in LiveBehaviours())
                 {
                     if (b.started || !IsLive(b)) continue;
                     b.started = any = true;
@@ -188,30 +188,21 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
         }
 
-        // Start goes to an object's children before the object, so a parent's Start finds them started.
-        static List<MonoBehaviour> LiveBehaviours(bool childrenFirst = false) => Live<MonoBehaviour>(childrenFirst);
+        static List<MonoBehaviour> LiveBehaviours() => Live<MonoBehaviour>();
 
-        static List<T> Live<T>(bool childrenFirst = false)
+        static List<T> Live<T>()
         {
             var list = new List<T>();
-            foreach (GameObject root in roots.ToArray()) Collect(root, list, childrenFirst);
+            foreach (GameObject root in roots.ToArray()) Collect(root, list);
             return list;
         }
 
-        static void Collect<T>(GameObject go, List<T> list, bool childrenFirst)
+        static void Collect<T>(GameObject go, List<T> list)
         {
             if (!go.live) return;
-            int at = list.Count;
             foreach (Component c in go.components)
                 if (c is T t && !c.destroyed) list.Add(t);
-            int own = list.Count - at;
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, list, childrenFirst);
-            if (childrenFirst && own > 0)
-            {
-                List<T> mine = list.GetRange(at, own);
-                list.RemoveRange(at, own);
-                list.AddRange(mine);
-            }
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
         }
 
         internal static List<Collider2D> LiveColliders() => Live<Collider2D>().FindAll(c => c.enabled);
