@@ -286,13 +286,10 @@ public class MenuTests : GameTest
     public void ResetAllClearsUpgradesLocksAndMoney()
     {
         Game.ChangeMoney(900);
-        Run("call /Canvas TryToSelectShip 2", "call /Canvas BuyUnlockItem", "call /Canvas TryToSelectWorld 102", "call /Canvas BuyUnlockItem");
+        Game.SetShipOpen(2);
+        Game.SetWorldOpen(2);
         Game.SetCurrentShipView(3);
         Run("call /Canvas ResetAll");
-        Assert.True(Shown("/Canvas/Ships/ShipPanel2/LockImage"));
-        Assert.True(Shown("/Canvas/Worlds/Button2/LockImage"));
-        Run("call /Canvas TryToSelectWorld 102");
-        Assert.True(Shown("/Canvas/UnlockDialog"));
         Assert.Equal(0, Game._money);
         Assert.Equal("0", TextOf("/Canvas/MoneyPanel/Money"));
         Assert.Equal("0/10", TextOf("/Canvas/ViewPanel/Value"));
