@@ -50,12 +50,12 @@ public class ShopPanel : MonoBehaviour {
 		txtXLCoinsPrice.text = SCIAPStore.Instance.GetProductPrice(SCIAPStore.ID.IAP_COINS_XL);
 		txtAdFreePrice.text = SCIAPStore.Instance.GetProductPrice(SCIAPStore.ID.IAP_ADFREE);
 
-		// Coin amounts are fixed text, not read from the store. For example, the S pack always
-		// shows "1000 Coins".
-		txtSCoinsCount.text = (1000).ToString()+" Coins";
-		txtMCoinsCount.text = (5000).ToString()+" Coins";
-		txtLCoinsCount.text = (15000).ToString()+" Coins";
-		txtXLCoinsCount.text = (50000).ToString()+" Coins";
+		// Coin amounts are the GameConsts.IAP values, not read from the store. For example, the S
+		// pack always shows "1000 Coins".
+		txtSCoinsCount.text = GameConsts.IAP.COINS_S.ToString()+" Coins";
+		txtMCoinsCount.text = GameConsts.IAP.COINS_M.ToString()+" Coins";
+		txtLCoinsCount.text = GameConsts.IAP.COINS_L.ToString()+" Coins";
+		txtXLCoinsCount.text = GameConsts.IAP.COINS_XL.ToString()+" Coins";
 	}
 
 	/// <summary>
