@@ -62,8 +62,8 @@ public class DirectionShip : ShipBase {
 		_prevInputState = _oma_input;
 
 		//check raycast 
-		RaycastHit2D hit_up = Physics2D.Raycast((Vector2)(transform.position+new Vector3(0f, 0.5f, 0f)), Vector2.right, 5.0f);
-		RaycastHit2D hit_down = Physics2D.Raycast((Vector2)(transform.position+new Vector3(0f, -0.5f, 0f)), Vector2.right, 5.0f);
+		RaycastHit2D hit_up = Physics2D.Raycast(transform.position+new Vector3(0f, 0.5f, 0f), Vector2.right, 5.0f);
+		RaycastHit2D hit_down = Physics2D.Raycast(transform.position+new Vector3(0f, -0.5f, 0f), Vector2.right, 5.0f);
 		Debug.DrawRay(transform.position+new Vector3(0f, 0.5f, 0f), Vector2.right, Color.red);
 		Debug.DrawRay(transform.position+new Vector3(0f, -0.5f, 0f), Vector2.right, Color.red);
 

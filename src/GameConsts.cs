@@ -81,8 +81,7 @@ public class GameConsts
     {
       get
       {
-        string id = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
-        return id;
+        return "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
       }
     }
     
@@ -90,8 +89,7 @@ public class GameConsts
     {
       get
       {
-        string id = "ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY";
-        return id;
+        return "ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY";
       }
     }
     

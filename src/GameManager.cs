@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour
         {
             if (SceneManager.GetActiveScene().buildIndex == 1)
             {
-                Transform ship = Instantiate(_ships[_shipIndex - 1]) as Transform;
+                Transform ship = Instantiate(_ships[_shipIndex - 1]);
 
                 ship.name = "Ship";
                 //we change the ship size according the size level

@@ -45,7 +45,7 @@ public class Level3Handler : MonoBehaviour {
 				_timer = .1f;
 			}
 			
-			Transform newBlock = Instantiate(_block) as Transform;
+			Transform newBlock = Instantiate(_block);
 			Vector3 newPos = newBlock.position;
 			newPos.y = Random.Range(-5f, 5f);
 			newBlock.position = newPos;
@@ -65,7 +65,7 @@ public class Level3Handler : MonoBehaviour {
 				_timer2 = 1;
 			}
 
-			Transform newBlock = Instantiate(_block) as Transform;
+			Transform newBlock = Instantiate(_block);
 			Vector3 newPos = newBlock.position;
 			newPos.y = _ship.position.y;
 			newBlock.position = newPos;

@@ -18,7 +18,7 @@ public class LevelHandler : MonoBehaviour {
         if (_timer < 0)
         {
             _timer = 1;
-            Transform newBlock = Instantiate(_block) as Transform;
+            Transform newBlock = Instantiate(_block);
             Vector3 newPos = newBlock.position;
             newPos.y = Random.Range(-5f, 5f);
             newBlock.position = newPos;

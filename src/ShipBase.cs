@@ -104,8 +104,7 @@ public class ShipBase : MonoBehaviour
                 GameParticles.Instance.goExplosion.SetActive(true);
             }
 
-            Transform flameItem;
-            flameItem = (Transform)Instantiate(_flamePrefab);
+            Transform flameItem = Instantiate(_flamePrefab);
             flameItem.SetParent(transform);
             flameItem.localScale = new Vector3(1f, 1f, 1f);
             flameItem.localPosition = new Vector3(0f, 0f, 0f);

@@ -170,8 +170,7 @@ public class ShipHandler : ShipBase
             }
         }
 
-        Vector3 facing;
-        facing = transform.eulerAngles;
+        Vector3 facing = transform.eulerAngles;
         facing.z = -_angle;
         transform.eulerAngles = facing;
         if (isMovingShip == false)
