@@ -5,7 +5,7 @@ public class Level3Handler : MonoBehaviour {
 	public Transform _block;
 	public Transform _ship;
 
-	private float _distance = 0;
+	private float _difficulty = 0;
 	private float _timer = 1;
 	private float _timer2 = 2;
 
@@ -32,13 +32,13 @@ public class Level3Handler : MonoBehaviour {
 	void Update () {
 		_timer -= Time.deltaTime;
 		_timer2 -= Time.deltaTime;
-		_distance += Time.deltaTime /100;
+		_difficulty += Time.deltaTime /100;
 
 		if (_timer < 0)
 		{
-			if(1-_distance > 0.1f)
+			if(1-_difficulty > 0.1f)
 			{
-				_timer = 1-_distance;
+				_timer = 1-_difficulty;
 			}
 			else
 			{
@@ -50,15 +50,15 @@ public class Level3Handler : MonoBehaviour {
 			newPos.y = Random.Range(-5f, 5f);
 			newBlock.position = newPos;
 			
-			newBlock.GetComponent<BlockHandler>()._speed = Random.Range(1.5f, 10f)+_distance;
-			newBlock.localScale = new Vector3(1+_distance,1+_distance);
+			newBlock.GetComponent<BlockHandler>()._speed = Random.Range(1.5f, 10f)+_difficulty;
+			newBlock.localScale = new Vector3(1+_difficulty,1+_difficulty);
 		}
 
 		if(_timer2 < 0)
 		{
-			if(2 - _distance > 1f)
+			if(2 - _difficulty > 1f)
 			{
-				_timer2 = 2 - _distance;
+				_timer2 = 2 - _difficulty;
 			}
 			else
 			{
@@ -70,7 +70,7 @@ public class Level3Handler : MonoBehaviour {
 			newPos.y = _ship.position.y;
 			newBlock.position = newPos;
 			
-			newBlock.GetComponent<BlockHandler>()._speed = Random.Range(1f, 8f)+_distance;
+			newBlock.GetComponent<BlockHandler>()._speed = Random.Range(1f, 8f)+_difficulty;
 		}
 		
 		

@@ -22,7 +22,7 @@ public class ObjectSpawner : MonoBehaviour
     Transform _ship;
     float _distance = 0;
     float _currentLevel = 1f;
-    float _currentLevelDistance = 0;
+    float _difficulty = 0;
     float _nextLevelDistance;
     int _world = 0;
     private float _nextCoinTimer = 0;
@@ -139,9 +139,8 @@ public class ObjectSpawner : MonoBehaviour
                 AudioManager.Instance.PlayClip(_levelChangeAudio);
             }
 
-            // Despite its name, this is a difficulty value and not a distance. In world 1 (90) it
-            // grows by 1 every 90 s.
-            _currentLevelDistance += (Time.deltaTime / _spawnausNopeusInWorlds[_world - 1]);
+            // In world 1 (90) the difficulty grows by 1 every 90 s.
+            _difficulty += (Time.deltaTime / _spawnausNopeusInWorlds[_world - 1]);
         }
 
         if (!IsMenu && _distance > _nextLevelDistance) // New Level
@@ -150,7 +149,7 @@ public class ObjectSpawner : MonoBehaviour
             _currentLevel += 1;
             // Each level restarts difficulty at a base that rises with the level. For example,
             // world 1 at level 3 gives 0.05 * 3 = 0.15.
-            _currentLevelDistance = _vaikeutumisenNopeusInWorlds[_world - 1] * _currentLevel;
+            _difficulty = _vaikeutumisenNopeusInWorlds[_world - 1] * _currentLevel;
 
             _levelText.text = "Level: " + _currentLevel;
             _nextLevelDistance = _nextLevelKerroin * _currentLevel;
@@ -170,15 +169,15 @@ public class ObjectSpawner : MonoBehaviour
             // 4 starts from 2 s instead of 1 s.
             if (_world == 4)
             {
-                if (2 - _currentLevelDistance > 0.1f)
-                    _timer = 2 - _currentLevelDistance;
+                if (2 - _difficulty > 0.1f)
+                    _timer = 2 - _difficulty;
                 else
                     _timer = 0.1f;
             }
             else
             {
-                if (1 - _currentLevelDistance > 0.1f)
-                    _timer = 1 - _currentLevelDistance;
+                if (1 - _difficulty > 0.1f)
+                    _timer = 1 - _difficulty;
                 else
                     _timer = 0.1f;
             }
@@ -193,15 +192,15 @@ public class ObjectSpawner : MonoBehaviour
             // world 4 and 2 s elsewhere.
             if (_world == 4)
             {
-                if (2.5f - _currentLevelDistance > 1)
-                    _timer2 = 2.5f - _currentLevelDistance;
+                if (2.5f - _difficulty > 1)
+                    _timer2 = 2.5f - _difficulty;
                 else
                     _timer2 = 1;
             }
             else
             {
-                if (2 - _currentLevelDistance > 1)
-                    _timer2 = 2 - _currentLevelDistance;
+                if (2 - _difficulty > 1)
+                    _timer2 = 2 - _difficulty;
                 else
                     _timer2 = 1;
             }
@@ -232,7 +231,7 @@ public class ObjectSpawner : MonoBehaviour
             pos.y = Random.Range(-5, 5f);
             coinPrefab.position = pos;
 
-            float newSpeed = Random.Range(1.5f, 10f) + _currentLevelDistance;
+            float newSpeed = Random.Range(1.5f, 10f) + _difficulty;
             coinPrefab.GetComponent<FlyingObjectBase>()._speed = newSpeed;
             // This counts coins until the value steps 5 to 10 to 25 to 50. A level with a higher
             // number needs fewer coins per step, and 50 is the last step.
@@ -308,15 +307,15 @@ public class ObjectSpawner : MonoBehaviour
             pos = newObject.position;
             pos.y = Random.Range(-5, 5f);
             newObject.position = pos;
-            newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 5f) + _currentLevelDistance * 10f;
+            newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 5f) + _difficulty * 10f;
         }
         else if (_world == 2)
         {
             pos = newObject.position;
             pos.y = Random.Range(-5, 5f);
             newObject.position = pos;
-            newObject.GetComponent<BlockHandler>()._speed = Random.Range(1.5f, 5f) + _currentLevelDistance * 10f;
-            float num = Random.Range(1f + _currentLevelDistance * 2f, 1f + _currentLevelDistance * 4f);
+            newObject.GetComponent<BlockHandler>()._speed = Random.Range(1.5f, 5f) + _difficulty * 10f;
+            float num = Random.Range(1f + _difficulty * 2f, 1f + _difficulty * 4f);
             newObject.localScale = new Vector3(num, num);
             // ShipBase treats only objects named "rock" as crashes, so this name is what makes the
             // object lethal.
@@ -329,7 +328,7 @@ public class ObjectSpawner : MonoBehaviour
             newObject.position = pos;
             newObject.GetComponent<FlyingObjectBase>()._speed = 1f;
             // Comets start at speed 1 and get their pace from the acceleration instead.
-            newObject.GetComponent<CometController>()._acceleration = Random.Range(1f, 2f) + _currentLevelDistance * 10f;
+            newObject.GetComponent<CometController>()._acceleration = Random.Range(1f, 2f) + _difficulty * 10f;
             newObject.name = "rock";
         }
         else if (_world == 4)
@@ -337,7 +336,7 @@ public class ObjectSpawner : MonoBehaviour
             pos = newObject.position;
             pos.y = Random.Range(-5, 5f);
             newObject.position = pos;
-            newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 4f) + _currentLevelDistance * 2f;
+            newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 4f) + _difficulty * 2f;
             newObject.name = "rock";
         }
 
@@ -363,8 +362,8 @@ public class ObjectSpawner : MonoBehaviour
                 pos.y = _ship.position.y;
                 newObject.position = pos;
 
-                newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1f, 4f) + _currentLevelDistance * 10f;
-                float num = Random.Range(1f + _currentLevelDistance, 1f + _currentLevelDistance * 3f);
+                newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1f, 4f) + _difficulty * 10f;
+                float num = Random.Range(1f + _difficulty, 1f + _difficulty * 3f);
                 // World 1 shares this case but keeps its prefab scale; only world 2 rocks are
                 // resized.
                 if (_world == 2)
@@ -380,7 +379,7 @@ public class ObjectSpawner : MonoBehaviour
                 newObject.position = pos;
 
                 newObject.GetComponent<FlyingObjectBase>()._speed = 1f;
-                newObject.GetComponent<CometController>()._acceleration = Random.Range(1f, 2f) + _currentLevelDistance * 9f;
+                newObject.GetComponent<CometController>()._acceleration = Random.Range(1f, 2f) + _difficulty * 9f;
                 newObject.name = "rock";
                 break;
 
@@ -390,7 +389,7 @@ public class ObjectSpawner : MonoBehaviour
                 pos.y = _ship.position.y;
                 newObject.position = pos;
 
-                newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 4f) + _currentLevelDistance * 2f;
+                newObject.GetComponent<FlyingObjectBase>()._speed = Random.Range(1.5f, 4f) + _difficulty * 2f;
                 newObject.name = "rock";
                 break;
             default:
