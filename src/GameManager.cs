@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour
         mainAudioMixer.SetFloat("SFXVolume", _sfxVolume);
         mainAudioMixer.SetFloat("MusicVolume", _musicVolume);
         
-        int isFailed = PlayerPrefs.GetInt("gslo", 0);
+        int isFailed = PlayerPrefs.GetInt(GameConsts.Data.GameServicesLoggedOut, 0);
         if (isFailed != 1)
         {
             AuthenticateUser();
@@ -375,7 +375,7 @@ public class GameManager : MonoBehaviour
             if (_usedShipsList.Count == 3)
             {
                 _achieventCompletedList[0] = true;                
-                CompleteAchievement("ShipMaster");               
+                CompleteAchievement(GameConsts.Achievements.ShipMaster);               
             } 
         }
 
@@ -400,7 +400,7 @@ public class GameManager : MonoBehaviour
             if (_usedWorldsList.Count == 4)
             {
                 _achieventCompletedList[1] = true;            
-                CompleteAchievement("WorldMaster");
+                CompleteAchievement(GameConsts.Achievements.WorldMaster);
             }
         }
 
@@ -410,22 +410,22 @@ public class GameManager : MonoBehaviour
              {
                  case 1:
                      {
-                        CompleteAchievement("World1Master");
+                        CompleteAchievement(GameConsts.Achievements.World1Master);
                          break;
                      }
                  case 2:
                      {
-                        CompleteAchievement("World2Master");
+                        CompleteAchievement(GameConsts.Achievements.World2Master);
                          break;
                      }
                  case 3:
                      {
-                        CompleteAchievement("World3Master");
+                        CompleteAchievement(GameConsts.Achievements.World3Master);
                          break;
                      }
                  case 4:
                      {
-                        CompleteAchievement("World4Master");
+                        CompleteAchievement(GameConsts.Achievements.World4Master);
                          break;
                      }
              }             
@@ -524,14 +524,14 @@ public class GameManager : MonoBehaviour
 
                 if (_success)
                 {
-                    PlayerPrefs.SetInt("gslo", 0);
+                    PlayerPrefs.SetInt(GameConsts.Data.GameServicesLoggedOut, 0);
 
                     Debug.Log(string.Format("Local user details= {0}.", NPBinding.GameServices.LocalUser));
                     SetCurrentLeaderboard();
                     LoadAchievementDescriptions();
                 }
                 else {
-                    PlayerPrefs.SetInt("gslo", 1);
+                    PlayerPrefs.SetInt(GameConsts.Data.GameServicesLoggedOut, 1);
                 }
 
                 //Refresh
@@ -549,7 +549,7 @@ public class GameManager : MonoBehaviour
     {
         if (NPBinding.GameServices.LocalUser.IsAuthenticated)
         {
-            PlayerPrefs.SetInt("gslo", 1);
+            PlayerPrefs.SetInt(GameConsts.Data.GameServicesLoggedOut, 1);
             NPBinding.GameServices.LocalUser.SignOut((bool _success, string _error) =>
             {
                 if (_success)
@@ -599,20 +599,20 @@ public class GameManager : MonoBehaviour
         if (NPBinding.GameServices.LocalUser.IsAuthenticated)
         {
 
-            if (_leaderboardGID == "Ship1World1" ||                
-                _leaderboardGID == "Ship1World2" ||                
-                _leaderboardGID == "Ship1World3" ||                                
-                _leaderboardGID == "Ship1World4" ||
+            if (_leaderboardGID == GameConsts.LeaderBoards.Ship1World1 ||                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship1World2 ||                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship1World3 ||                                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship1World4 ||
                 
-                _leaderboardGID == "Ship2World1" ||
-                _leaderboardGID == "Ship2World2" ||
-                _leaderboardGID == "Ship2World3" ||                
-                _leaderboardGID == "Ship2World4" ||
+                _leaderboardGID == GameConsts.LeaderBoards.Ship2World1 ||
+                _leaderboardGID == GameConsts.LeaderBoards.Ship2World2 ||
+                _leaderboardGID == GameConsts.LeaderBoards.Ship2World3 ||                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship2World4 ||
                 
-                _leaderboardGID == "Ship3World1" ||                
-                _leaderboardGID == "Ship3World2" ||                                
-                _leaderboardGID == "Ship3World3" ||                                
-                _leaderboardGID == "Ship3World4")
+                _leaderboardGID == GameConsts.LeaderBoards.Ship3World1 ||                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship3World2 ||                                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship3World3 ||                                
+                _leaderboardGID == GameConsts.LeaderBoards.Ship3World4)
             {
                 Debug.Log("LEAD Call ReportScoreWithGlobalID: "+_leaderboardGID);
                 NPBinding.GameServices.ReportScoreWithGlobalID(_leaderboardGID, score, (bool _success, string _error) =>
@@ -668,35 +668,35 @@ public class GameManager : MonoBehaviour
         if (_shipIndex == 1) 
         {
             if (_world == 1)
-                return "Ship1World1";
+                return GameConsts.LeaderBoards.Ship1World1;
             else if (_world == 2)
-                return "Ship1World2";
+                return GameConsts.LeaderBoards.Ship1World2;
             else if (_world == 3)
-                return "Ship1World3";
+                return GameConsts.LeaderBoards.Ship1World3;
             else if (_world == 4)
-                return "Ship1World4";
+                return GameConsts.LeaderBoards.Ship1World4;
         }
         else if (_shipIndex == 2)
         {
             if (_world == 1)
-                return "Ship2World1";
+                return GameConsts.LeaderBoards.Ship2World1;
             else if (_world == 2)
-                return "Ship2World2";
+                return GameConsts.LeaderBoards.Ship2World2;
             else if (_world == 3)
-                return "Ship2World3";
+                return GameConsts.LeaderBoards.Ship2World3;
             else if (_world == 4)
-                return "Ship2World4";
+                return GameConsts.LeaderBoards.Ship2World4;
         }
         else if (_shipIndex == 3)
         {
             if (_world == 1)
-                return "Ship3World1";
+                return GameConsts.LeaderBoards.Ship3World1;
             else if (_world == 2)
-                return "Ship3World2";
+                return GameConsts.LeaderBoards.Ship3World2;
             else if (_world == 3)
-                return "Ship3World3";
+                return GameConsts.LeaderBoards.Ship3World3;
             else if (_world == 4)
-                return "Ship3World4";
+                return GameConsts.LeaderBoards.Ship3World4;
         }
 
         return string.Empty;
