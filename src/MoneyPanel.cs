@@ -7,8 +7,7 @@ public class MoneyPanel : MonoBehaviour
     public Text txtMoney;
     public GameObject goPlusIcon;
 
-    private bool
-        _initialized;
+    private bool _initialized;
 
     private void Start()
     {
